@@ -87,7 +87,7 @@ namespace RenbeRix
                 // m_PS is disposed before the modal dialog opens. The handlers only dispose it
                 // here and do not set it to null.
                 if (m_PS != null) m_PS.Dispose();
-                new ExtractEmailAddresses { Owner = this, MaximumSize = this.Size }.ShowDialog();
+                using (ExtractEmailAddresses dialog = new ExtractEmailAddresses { Owner = this, MaximumSize = this.Size }) dialog.ShowDialog();
             }
             catch (Exception) { }
         }
@@ -155,7 +155,7 @@ namespace RenbeRix
                 m_ListRoot.AddRange(filterSize);
                 m_ListRoot.AddRange(filterMBOX);
                 if (m_PS != null) m_PS.Dispose();
-                new ExtractAttachments { Owner = this, MaximumSize = this.Size }.ShowDialog();
+                using (ExtractAttachments dialog = new ExtractAttachments { Owner = this, MaximumSize = this.Size }) dialog.ShowDialog();
             }
             catch (Exception) { }
         }
@@ -367,7 +367,7 @@ namespace RenbeRix
                 m_ListRoot.AddRange(filterSize);
                 m_ListRoot.AddRange(filterMBOX);
                 if (m_PS != null) m_PS.Dispose();
-                new ExportFileDialogMain { Owner = this, MaximumSize = this.Size }.ShowDialog();
+                using (ExportFileDialogMain dialog = new ExportFileDialogMain { Owner = this, MaximumSize = this.Size }) dialog.ShowDialog();
             }
             catch (Exception) { }
         }
