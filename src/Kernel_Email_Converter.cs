@@ -43,10 +43,8 @@ namespace RenbeRix
                 FindRootNodesForSize(checked_nodesParentsize2, this.treeView1.Nodes);
 
                 List<TreeNode> checked_nodesParentFile22 = new List<TreeNode>();
-                List<TreeNode> checked_nodesParentFilesize2 = new List<TreeNode>();
 
                 FindCheckedRootNodesFile(checked_nodesParentFile22, checked_nodesParentFile2);
-                FindCheckedRootNodesFile(checked_nodesParentFilesize2, checked_nodesParentsize2);
 
                 // Checked mbox file nodes are counted along with the checked file roots when the
                 // quota is checked.
@@ -123,10 +121,8 @@ namespace RenbeRix
                 FindRootNodesForSize(checked_nodesParentsize2, this.treeView1.Nodes);
 
                 List<TreeNode> checked_nodesParentFile22 = new List<TreeNode>();
-                List<TreeNode> checked_nodesParentFilesize2 = new List<TreeNode>();
 
                 FindCheckedRootNodesFile(checked_nodesParentFile22, checked_nodesParentFile2);
-                FindCheckedRootNodesFile(checked_nodesParentFilesize2, checked_nodesParentsize2);
 
                 checked_nodesParentFile22.AddRange(checked_nodesParentFile1);
 
@@ -335,10 +331,8 @@ namespace RenbeRix
                 FindRootNodesForSize(checked_nodesParentsize2, this.treeView1.Nodes);
 
                 List<TreeNode> checked_nodesParentFile22 = new List<TreeNode>();
-                List<TreeNode> checked_nodesParentFilesize2 = new List<TreeNode>();
 
                 FindCheckedRootNodesFile(checked_nodesParentFile22, checked_nodesParentFile2);
-                FindCheckedRootNodesFile(checked_nodesParentFilesize2, checked_nodesParentsize2);
 
                 checked_nodesParentFile22.AddRange(checked_nodesParentFile1);
 
